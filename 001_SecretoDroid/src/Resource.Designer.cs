@@ -1,0 +1,14 @@
+[assembly: global::Android.Runtime.ResourceDesignerAttribute("Secreto.Droid.Resource", IsApplication=true)]
+namespace Secreto.Droid
+{
+	
+	
+	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.2.2.120")]
+	public partial class Resource
+	{
+		static Resource()
+		{
+			global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+		}
+	}
+}
