@@ -146,10 +146,8 @@ namespace Xamarin.Forms.Platform.Android
         public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => tamanhos[(int)size];
         public IResourceDictionary GetSystemResources() => new ResourceDictionary();
 
-        public async void StartTimer(TimeSpan interval, Func<bool> callback)
-        {
-            do await Task.Delay(interval); while (callback());
-        }
+        public void StartTimer(TimeSpan interval, Func<bool> callback) =>
+            Task.Run(async () => { do await Task.Delay(interval); while (callback()); });
 
         public Ticker CreateTicker() => throw new NotSupportedException();
         public string GetHash(string input) => throw new NotSupportedException();
