@@ -109,7 +109,8 @@ public class SecretoTests : IDisposable
         var aviso = navegacao.CurrentPage;
         Servidor();
         ((IButtonController)aviso.Descendants().OfType<Button>().Single(b => b.Text == "Atualizar")).SendClicked();
-        Esperar(() => navegacao.CurrentPage is MainPage);
+        Esperar(() => navegacao.CurrentPage is MainPage nova && Browser(nova).Source != null);
+        Assert.NotNull(Browser(navegacao.CurrentPage).Source);
         Assert.Equal(3, navegacao.Navigation.NavigationStack.Count);
         Assert.True(navegacao.SendBackButtonPressed());
         Esperar(() => navegacao.CurrentPage == aviso);
