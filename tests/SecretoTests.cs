@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
+using Plugin.Connectivity;
 using Plugin.Connectivity.Abstractions;
 using Secreto;
 using Secreto.Droid;
@@ -52,6 +53,11 @@ public class SecretoTests : IDisposable
         return navegando;
     }
 
+    // The network change as the device reports it to the app.
+    static void MudarConexao(bool conectado) =>
+        (typeof(ConnectivityImplementation).GetField("ConnectivityChanged", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(CrossConnectivity.Current)
+            as EventHandler<ConnectivityChangedEventArgs>)?.Invoke(CrossConnectivity.Current, new ConnectivityChangedEventArgs { IsConnected = conectado });
+
     [Fact]
     public void Lancamento_MostraMainPageEOAnuncio()
     {
@@ -79,15 +85,16 @@ public class SecretoTests : IDisposable
     }
 
     [Fact]
-    public void ConexaoPerdida_MostraAviso()
+    public void ConexaoPerdida_MostraUmAviso()
     {
         Servidor();
         var navegacao = Lancar();
         Esperar(() => Browser(navegacao.RootPage).Source != null);
-        typeof(MainPage).GetMethod("Current_ConnectivityChanged", BindingFlags.NonPublic | BindingFlags.Instance)
-            .Invoke(navegacao.RootPage, new object[] { null, new ConnectivityChangedEventArgs { IsConnected = false } });
+        MudarConexao(false);
         Esperar(() => navegacao.CurrentPage is PerdaDeConexao);
         Assert.IsType<PerdaDeConexao>(navegacao.CurrentPage);
+        MudarConexao(false);
+        Assert.Equal(2, navegacao.Navigation.NavigationStack.Count);
     }
 
     [Fact]
@@ -102,19 +109,15 @@ public class SecretoTests : IDisposable
     }
 
     [Fact]
-    public void Atualizar_EmpilhaMainPageEVoltarRetornaAoAviso()
+    public void Atualizar_VoltaAMainPageQueCarregaOWebApp()
     {
         var navegacao = Lancar();
         Esperar(() => navegacao.CurrentPage is PerdaDeConexao);
-        var aviso = navegacao.CurrentPage;
         Servidor();
-        ((IButtonController)aviso.Descendants().OfType<Button>().Single(b => b.Text == "Atualizar")).SendClicked();
-        Esperar(() => navegacao.CurrentPage is MainPage nova && Browser(nova).Source != null);
-        Assert.NotNull(Browser(navegacao.CurrentPage).Source);
-        Assert.Equal(3, navegacao.Navigation.NavigationStack.Count);
-        Assert.True(navegacao.SendBackButtonPressed());
-        Esperar(() => navegacao.CurrentPage == aviso);
-        Assert.Same(aviso, navegacao.CurrentPage);
+        ((IButtonController)navegacao.CurrentPage.Descendants().OfType<Button>().Single(b => b.Text == "Atualizar")).SendClicked();
+        Esperar(() => Browser(navegacao.RootPage).Source != null);
+        Assert.NotNull(Browser(navegacao.RootPage).Source);
+        Assert.Single(navegacao.Navigation.NavigationStack);
     }
 
     [Fact]

@@ -27,13 +27,10 @@ namespace Secreto
         {
             InitializeComponent();
 
-            //Verifica Internet
-            CrossConnectivity.Current.ConnectivityChanged += Current_ConnectivityChanged;
-
             //Ads
-            CrossMTAdmob.Current.OnInterstitialLoaded += (object sender, EventArgs e) => {
-                 CrossMTAdmob.Current.ShowInterstitial();
-            };
+            // The ad service is shared by every page, so its handler is added once.
+            CrossMTAdmob.Current.OnInterstitialLoaded -= MostrarAnuncio;
+            CrossMTAdmob.Current.OnInterstitialLoaded += MostrarAnuncio;
             CrossMTAdmob.Current.LoadInterstitial("ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX");
               
 
@@ -52,12 +49,16 @@ namespace Secreto
                 Preferences.Set("my_deviceId", deviceId);
             }
 
-            // interstitial Timer
-            Device.StartTimer(TimeSpan.FromMinutes(5), () =>
+            // interstitial Timer, one for the whole app
+            if (!timerAnuncio)
             {
-                CrossMTAdmob.Current.LoadInterstitial("ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX");
-                return (true);
-            });
+                timerAnuncio = true;
+                Device.StartTimer(TimeSpan.FromMinutes(5), () =>
+                {
+                    CrossMTAdmob.Current.LoadInterstitial("ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX");
+                    return (true);
+                });
+            }
        
             versionapp = AppInfo.VersionString;
             
@@ -66,6 +67,9 @@ namespace Secreto
         protected override async void OnAppearing()
         {
             base.OnAppearing();
+            //Verifica Internet
+            // Only while the page is on screen: OnDisappearing stops listening.
+            CrossConnectivity.Current.ConnectivityChanged += Current_ConnectivityChanged;
             NavigationStackCount = Navigation.NavigationStack.Count;
             
             if (!CrossConnectivity.Current.IsConnected)
@@ -105,7 +109,7 @@ namespace Secreto
         {
             if (!e.IsConnected)
             {
-                // Every disconnect event pushes another warning page onto the stack.
+                // The warning page covers this one, which then stops listening, so it is pushed once.
                 await Navigation.PushAsync(new PerdaDeConexao());
             }
             else
@@ -149,6 +153,7 @@ namespace Secreto
         {
             var navigationCount = NavigationStackCount;
             var currentCount = Navigation.NavigationStack.Count;
+            CrossConnectivity.Current.ConnectivityChanged -= Current_ConnectivityChanged;
         }
 
 
@@ -164,9 +169,10 @@ namespace Secreto
             {
                 e.Cancel = true;
 
-                // If "?txt=" is absent, IndexOf returns -1 and Substring(4) shares the URL from
-                // its fifth character.
+                // Without "?txt=" there is no text, and nothing is shared.
                 IndexCFG = e.Url.IndexOf("?txt=");
+                if (IndexCFG < 0)
+                    return;
                 sText = e.Url.Substring(IndexCFG + 5);
 
                 await CompartilharMensagem(sText);
@@ -185,6 +191,11 @@ namespace Secreto
 
         }
 
+        static void MostrarAnuncio(object sender, EventArgs e)
+        {
+            CrossMTAdmob.Current.ShowInterstitial();
+        }
+
         public class Ticket
         {
             public string name;
@@ -192,6 +203,7 @@ namespace Secreto
             public int itilcategories_id;
         }
 
+        static bool timerAnuncio;
         bool iniCapt;
         bool exibindoMsg;
 

@@ -23,9 +23,8 @@ namespace Secreto
         {
             if (CrossConnectivity.Current.IsConnected)
             {
-                // A new MainPage is pushed on top, so the earlier pages stay on the navigation
-                // stack.
-                await Navigation.PushAsync(new MainPage());
+                // Returns to the MainPage below, which checks the web app again as it appears.
+                await Navigation.PopAsync();
             }
             else
             {
