@@ -35,8 +35,6 @@ namespace Secreto
               
 
 
-            var device = DeviceInfo.Platform;
-
             // The id is kept in preferences so the web app gets the same value on every launch;
             // empty means none stored yet.
             deviceId = Preferences.Get("my_deviceId", string.Empty);
@@ -151,8 +149,6 @@ namespace Secreto
 
         protected override void OnDisappearing()
         {
-            var navigationCount = NavigationStackCount;
-            var currentCount = Navigation.NavigationStack.Count;
             CrossConnectivity.Current.ConnectivityChanged -= Current_ConnectivityChanged;
         }
 

@@ -28,11 +28,6 @@ namespace Xamarin.Essentials
             File.ReadAllLines(arquivo).Select(l => l.Split(new[] { '=' }, 2)).ToDictionary(p => p[0], p => p[1]);
     }
 
-    public static class DeviceInfo
-    {
-        public static string Platform => "Android";
-    }
-
     public static class AppInfo
     {
         public static string VersionString => Assembly.GetEntryAssembly()?.GetName().Version.ToString();
