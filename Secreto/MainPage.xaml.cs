@@ -155,7 +155,7 @@ namespace Secreto
 
         private async void browser_Navigating(object sender, WebNavigatingEventArgs e)
         {
-            int IndexCFG = 0;
+            int IndexTxt = 0;
             string sText = "";
 
 
@@ -166,10 +166,10 @@ namespace Secreto
                 e.Cancel = true;
 
                 // Without "?txt=" there is no text, and nothing is shared.
-                IndexCFG = e.Url.IndexOf("?txt=");
-                if (IndexCFG < 0)
+                IndexTxt = e.Url.IndexOf("?txt=");
+                if (IndexTxt < 0)
                     return;
-                sText = e.Url.Substring(IndexCFG + 5);
+                sText = e.Url.Substring(IndexTxt + 5);
 
                 await CompartilharMensagem(sText);
             }
